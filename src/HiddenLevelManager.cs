@@ -22,6 +22,21 @@ public class HiddenLevelManager : MonoBehaviour
     }
 
     /// <summary>
+    /// This object is the entrance: the player landing on it is taken to the hidden terrain.
+    /// </summary>
+    private void OnCollisionEnter2D(Collision2D col)
+    {
+        if (col.gameObject.tag != "Player" || m_PlayerInHidden)
+        {
+            return;
+        }
+        m_LastPositionY = PlayerController.Instance.transform.position.y;
+        m_PlayerInHidden = true;
+        StartHiddenLevel();
+        PlayerController.Instance.UpdateRaycastHiddenTerrainPosition();
+    }
+
+    /// <summary>
     /// 切换成隐藏模式
     /// </summary>
     public void StartHiddenLevel()

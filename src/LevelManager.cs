@@ -138,6 +138,21 @@ public class LevelManager : MonoBehaviour
             }
         }
 
+        //关卡模式到达下一个存档点
+        if (m_LevelMode)
+        {
+            int _checkPointIndex = PlayerPrefs.GetInt("CurrentCheckPointIndex", 0);
+            if (_checkPointIndex < m_LevelModeCheckPointTransform.childCount &&
+                PlayerController.Instance.transform.position.y >= m_LevelModeCheckPointTransform.GetChild(_checkPointIndex).position.y)
+            {
+                Transform _checkPoint = m_LevelModeCheckPointTransform.GetChild(_checkPointIndex);
+                PlayerPrefsX.SetVector3("CheckPointPosition", _checkPoint.position);
+                PlayerPrefsX.SetVector3("CheckPointAngle", _checkPoint.eulerAngles);
+                PlayerPrefs.SetInt("CurrentCheckPointIndex", _checkPointIndex + 1);
+                m_LevelModeScoreSliderUI.value = _checkPointIndex + 1;
+            }
+        }
+
         //颜色降低到0
         if (m_IsGameOver)
         {

@@ -102,6 +102,7 @@ public class StartGameManager : MonoBehaviour
     
     IEnumerator ShowHealth()
     {
+        m_Health.SetActive(true);
         yield return new WaitForSecondsRealtime(4);
         m_Health.SetActive(false);
     }
