@@ -43,6 +43,7 @@ public class PlayTests
         Assert.Equal((0f, 3f), (slider.value, slider.maxValue));
         Game.Swing(0.5f);
         Assert.Equal(1f, slider.value);
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentCheckPointIndex"));
         Game.Swing(1f);
         Game.Run("wait 6", "click RestartButton", "wait 2", "click LevelModeButton", "wait 2");
         Assert.Equal(15f, Game.Player.position.x, 1);
