@@ -109,7 +109,7 @@ public class PlayTests
         Game.Swing(0.5f);
         Game.Swing(0.5f);
         Assert.Equal(1, JewelManager.Instance.GetJewel());
-        Assert.Empty(Object.FindObjectsOfType<Enemy_JewelBlock>().Where(b => b.tag == "Enemy_JewelBlock"));
+        Assert.DoesNotContain(Object.FindObjectsOfType<Enemy_JewelBlock>(), b => b.tag == "Enemy_JewelBlock");
 
         // The stone block, then the fire block, past each with a longer pick.
         for (int i = 0; i < 2; i++)

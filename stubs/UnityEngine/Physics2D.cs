@@ -23,11 +23,10 @@ namespace UnityEngine
     {
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public Vector2 velocity;
-        public float mass = 1f;
-        public float gravityScale = 1f;
 
+        /// <summary>A body of mass 1: an impulse adds to its velocity, a force over this frame's time.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force * (Time.deltaTime / mass);
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
     }
 
     public abstract class Collider2D : Behaviour
@@ -124,11 +123,11 @@ namespace UnityEngine
     public static class Physics2D
     {
         const float Skin = 0.02f;
+        static readonly Vector2 s_Gravity = new Vector2(0f, -9.81f);
 
         static readonly HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
         static HashSet<(Collider2D, Collider2D)> s_Touching = new HashSet<(Collider2D, Collider2D)>();
 
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
@@ -241,7 +240,7 @@ namespace UnityEngine
         /// <summary>Gravity and velocity in small steps; a step that closes in on a collider with no Dynamic body ends the motion.</summary>
         static void Move(Rigidbody2D body, List<Collider2D> colliders, float dt)
         {
-            body.velocity += gravity * (body.gravityScale * dt);
+            body.velocity += s_Gravity * dt;
             var own = colliders.FindAll(c => c.attachedRigidbody == body);
             var others = colliders.FindAll(c => !c.IsDynamic && own.TrueForAll(o => o.gameObject != c.gameObject));
             var step = body.velocity * dt;
