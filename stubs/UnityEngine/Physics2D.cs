@@ -304,10 +304,11 @@ namespace UnityEngine
                     }
                 }
             }
-            if (a.Closed && Inside(pa, pb[0]) || b.Closed && Inside(pb, pa[0]))
+            bool bInsideA = a.Closed && Inside(pa, pb[0]);
+            if (bInsideA || b.Closed && Inside(pb, pa[0]))
             {
                 best = 0f;
-                ca = cb = a.Closed && Inside(pa, pb[0]) ? pb[0] : pa[0];
+                ca = cb = bInsideA ? pb[0] : pa[0];
             }
             point = cb - (cb - ca).normalized * b.Radius;
             return Math.Max(0f, best - a.Radius - b.Radius);
