@@ -39,6 +39,11 @@ public class TerrainManager : MonoBehaviour
     /// </summary>
     LayerMask m_TerrainLayer = (1 << 8);
 
+    /// <summary>
+    /// Rays cast for each object asked for; heights where no ray hits terrain give up after these.
+    /// </summary>
+    const int m_RaysPerObject = 100;
+
     void Start()
     {
         UpdateRandomCreateTrees();
@@ -51,10 +56,9 @@ public class TerrainManager : MonoBehaviour
     /// </summary>
     void UpdateRandomCreateTrees()
     {
-        // Loops until the count is reached with no attempt limit, so heights that never hit
-        // terrain hang the game; a count of zero or less still places one object.
+        // Loops until the count is reached or its rays run out; a count of zero or less places none.
         int treeNumber = 0;
-        while (true)
+        for (int ray = 0; ray < max_TreeCount * m_RaysPerObject; ray++)
         {
             RaycastHit2D hit = new RaycastHit2D();
             Quaternion rotation = Quaternion.identity;
@@ -89,7 +93,7 @@ public class TerrainManager : MonoBehaviour
     void UpdateRandomCreateJewels()
     {
         int jewelNumber = 0;
-        while (true)
+        for (int ray = 0; ray < max_JewelCount * m_RaysPerObject; ray++)
         {
             RaycastHit2D hit = new RaycastHit2D();
             Quaternion rotation = Quaternion.identity;
@@ -116,7 +120,7 @@ public class TerrainManager : MonoBehaviour
     void UpdateRandomCreateHiddenJewels()
     {
         int jewelNumber = 0;
-        while (true)
+        for (int ray = 0; ray < max_HiddenJewelCount * m_RaysPerObject; ray++)
         {
             RaycastHit2D hit = new RaycastHit2D();
             Quaternion rotation = Quaternion.identity;

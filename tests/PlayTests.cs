@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,11 +15,19 @@ public class PlayTests
     {
         Game.Launch();
         Game.StartEndless();
-        var map = Assert.Single(Object.FindObjectsOfType<TerrainManager>()).transform.parent;
+        var terrainManager = Assert.Single(Object.FindObjectsOfType<TerrainManager>());
+        var map = terrainManager.transform.parent;
         Assert.Equal("Map0", map.name);
         Assert.Equal(12, map.Find("Trees").childCount);
         Assert.Equal(8, map.Find("Jewels").childCount);
         Assert.All(map.Find("HiddenJewels").Cast<Transform>(), jewel => Assert.True(jewel.position.x > 200f));
+
+        // Heights where no ray meets the terrain: the scatter gives up instead of hanging the game.
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(TerrainManager).GetField("m_SceneHeight", flags).SetValue(terrainManager, new Vector2(1000f, 1100f));
+        typeof(TerrainManager).GetField("m_HiddenSceneHeight", flags).SetValue(terrainManager, new Vector2(1000f, 1100f));
+        Assert.True(Task.Run(() => typeof(TerrainManager).GetMethod("Start", flags).Invoke(terrainManager, null)).Wait(10000));
+        Assert.Equal(12, map.Find("Trees").childCount);
     }
 
     [Fact]
