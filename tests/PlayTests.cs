@@ -11,7 +11,7 @@ using Xunit;
 public class PlayTests
 {
     [Fact]
-    public void AnEndlessGameLoadsAnotherMapWithItsTreesAndJewels()
+    public async Task AnEndlessGameLoadsAnotherMapWithItsTreesAndJewels()
     {
         Game.Launch();
         Game.StartEndless();
@@ -26,7 +26,7 @@ public class PlayTests
         var flags = BindingFlags.Instance | BindingFlags.NonPublic;
         typeof(TerrainManager).GetField("m_SceneHeight", flags).SetValue(terrainManager, new Vector2(1000f, 1100f));
         typeof(TerrainManager).GetField("m_HiddenSceneHeight", flags).SetValue(terrainManager, new Vector2(1000f, 1100f));
-        Assert.True(Task.Run(() => typeof(TerrainManager).GetMethod("Start", flags).Invoke(terrainManager, null)).Wait(10000));
+        await Task.Run(() => typeof(TerrainManager).GetMethod("Start", flags).Invoke(terrainManager, null)).WaitAsync(System.TimeSpan.FromSeconds(10));
         Assert.Equal(12, map.Find("Trees").childCount);
     }
 
