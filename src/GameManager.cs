@@ -41,14 +41,14 @@ public class GameManager : MonoBehaviour
     }
 
     bool IsTiming = false;
-    float CountDown = 0;
+    float FirstEscapeTime = 0;
     /// <summary>
     /// Exit detection runs before the m_IsGame check, so the back key still works when the speed-up
     /// is off.
     /// </summary>
     void Update()
     {
-        EixtDetection();
+        ExitDetection();
         //游戏刚开始触发 游戏慢慢变快
         if (m_IsGame == false)
         {
@@ -67,16 +67,16 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A second Escape within 2 seconds of the first quits; after 2 seconds CountDown resets to 0
-    /// and the next press only shows the notice again.
+    /// A second Escape within 2 seconds of the first quits; after 2 seconds FirstEscapeTime resets to
+    /// 0 and the next press only shows the notice again.
     /// </summary>
-    void EixtDetection()
+    void ExitDetection()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (CountDown == 0)
+            if (FirstEscapeTime == 0)
             {
-                CountDown = Time.time;
+                FirstEscapeTime = Time.time;
                 IsTiming = true;
                 AnnounceBox.Instance.Show("再按一次关闭游戏");
             }
@@ -88,9 +88,9 @@ public class GameManager : MonoBehaviour
         }
         if (IsTiming)
         {
-            if ((Time.time - CountDown) > 2)
+            if ((Time.time - FirstEscapeTime) > 2)
             {
-                CountDown = 0;
+                FirstEscapeTime = 0;
                 IsTiming = false;
             }
         }
