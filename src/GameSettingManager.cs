@@ -46,7 +46,7 @@ public class GameSettingManager : MonoBehaviour
     private void UpdateGameVolume()
     {
         int _audioVolumePrefs = PlayerPrefs.GetInt(m_VolumePrefs, 0);
-        int _vibrateVolumePrefs = PlayerPrefs.GetInt(m_VibratePrefs, 0);
+        int _vibratePrefs = PlayerPrefs.GetInt(m_VibratePrefs, 0);
         switch (_audioVolumePrefs)
         {
             case 0:
@@ -60,7 +60,7 @@ public class GameSettingManager : MonoBehaviour
                 m_GameVolumeImage.sprite = m_ButtonSprites[0];
                 break;
         }
-        switch (_vibrateVolumePrefs)
+        switch (_vibratePrefs)
         {
             // Vibrate only swaps the icon here; nothing in this class reads the flag to vibrate.
             case 0:
@@ -92,8 +92,8 @@ public class GameSettingManager : MonoBehaviour
 
     public void OnVibrateButtonDown()
     {
-        int _gameVolumeFlag = PlayerPrefs.GetInt(m_VibratePrefs, 0);
-        switch (_gameVolumeFlag)
+        int _gameVibrateFlag = PlayerPrefs.GetInt(m_VibratePrefs, 0);
+        switch (_gameVibrateFlag)
         {
             case 0:
                 PlayerPrefs.SetInt(m_VibratePrefs, 1);
