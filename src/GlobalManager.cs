@@ -30,15 +30,15 @@ public class GlobalManager : MonoBehaviour
     /// <param name="volume">音量</param>
     public static AudioSource Play2DAudioClips(AudioClip Clip, float volume = 1)
     {
-        var t = new GameObject("One shot audio");
-        t.transform.position = Vector3.zero;
-        var source = t.AddComponent<AudioSource>();
+        var audioObject = new GameObject("One shot audio");
+        audioObject.transform.position = Vector3.zero;
+        var source = audioObject.AddComponent<AudioSource>();
         source.clip = Clip;
         source.volume = volume;
         // 0 makes the sound fully 2D, so position does not affect volume.
         source.spatialBlend = 0f;
         source.Play();
-        Destroy(t, Clip.length);
+        Destroy(audioObject, Clip.length);
         return source;
     }
 

@@ -3,10 +3,10 @@ using UnityEngine.UI;
 
 public class LearnManager : MonoBehaviour
 {
-    private bool Flag = false;
+    private bool m_IsHoldHint = false;
     [SerializeField]
     private Transform m_ToolTransform;
-    private int thisIndex = 0;
+    private int m_LearnedCount = 0;
     [SerializeField]
     private GameObject m_StartUIObject;
     [SerializeField]
@@ -37,7 +37,7 @@ public class LearnManager : MonoBehaviour
             return;
         }
         //操作过三次教学了
-        if (thisIndex >= 3)
+        if (m_LearnedCount >= 3)
         {
             m_TEXTUI.gameObject.SetActive(false);
             // One count is added per completed run, so the tutorial shows in three runs.
@@ -46,13 +46,13 @@ public class LearnManager : MonoBehaviour
             return;
         }
         //操作教学
-        if (Flag == false)
+        if (m_IsHoldHint == false)
         {
             // 2.6 is the tool scale treated as long enough to release; below it the hint says to
             // hold.
             if (m_ToolTransform.localScale.y < 2.6f)
             {
-                Flag = true;
+                m_IsHoldHint = true;
                 m_TEXTUI.gameObject.SetActive(true);
                 m_TEXTUI.text = "提示：按住屏幕挥稿";
             }
@@ -61,7 +61,7 @@ public class LearnManager : MonoBehaviour
         {
             if (m_ToolTransform.localScale.y >= 2.6f)
             {
-                Flag = false;
+                m_IsHoldHint = false;
                 m_TEXTUI.gameObject.SetActive(true);
                 m_TEXTUI.text = "提示：择机松开屏幕挥动";
             }
@@ -72,7 +72,7 @@ public class LearnManager : MonoBehaviour
             if (m_ToolTransform.localScale.y >= 2.6f)
             {
                 m_TEXTUI.gameObject.SetActive(false);
-                thisIndex++;
+                m_LearnedCount++;
             }
         }
     }

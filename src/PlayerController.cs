@@ -70,17 +70,17 @@ public class PlayerController : MonoBehaviour
 		this.AwakeUpdateRaycastPosition();
 		if (LevelManager.Instance.m_LevelMode)
 		{
-			Vector3 vector = PlayerPrefsX.GetVector3("CheckPointPosition");
-			Vector3 vector2 = PlayerPrefsX.GetVector3("CheckPointAngle");
+			Vector3 checkPointPosition = PlayerPrefsX.GetVector3("CheckPointPosition");
+			Vector3 checkPointAngles = PlayerPrefsX.GetVector3("CheckPointAngle");
 			// A zero position counts as "no checkpoint saved", so a checkpoint exactly at the
 			// origin is never restored.
-			if (vector == Vector3.zero)
+			if (checkPointPosition == Vector3.zero)
 			{
 				return;
 			}
 			UnityEngine.Debug.Log("loadlastposition!!");
-			base.transform.position = vector;
-			base.transform.eulerAngles = vector2;
+			base.transform.position = checkPointPosition;
+			base.transform.eulerAngles = checkPointAngles;
 			// Snaps again from the restored pose, which also refreshes the last position and shake
 			// angles.
 			this.AwakeUpdateRaycastPosition();
@@ -243,17 +243,17 @@ public class PlayerController : MonoBehaviour
 			LevelManager.Instance.OnGameOver(_needRestart);
 			// The collider is disabled so the knocked-back body falls through the terrain.
 			this.m_Collider2D.enabled = false;
-			Rigidbody2D rigidbody2D2;
+			Rigidbody2D rigidbody2D;
 			if (base.gameObject.GetComponent<Rigidbody2D>() != null)
 			{
-				rigidbody2D2 = base.gameObject.GetComponent<Rigidbody2D>();
+				rigidbody2D = base.gameObject.GetComponent<Rigidbody2D>();
 			}
 			else
 			{
-				rigidbody2D2 = base.gameObject.AddComponent<Rigidbody2D>();
+				rigidbody2D = base.gameObject.AddComponent<Rigidbody2D>();
 			}
-			rigidbody2D2.AddForce(Vector3.left * 5f, ForceMode2D.Impulse);
-			rigidbody2D2.AddForce(Vector3.up * 10f, ForceMode2D.Impulse);
+			rigidbody2D.AddForce(Vector3.left * 5f, ForceMode2D.Impulse);
+			rigidbody2D.AddForce(Vector3.up * 10f, ForceMode2D.Impulse);
 			LevelManager.Instance.m_MainCamera.GetComponent<AutoCam>().enabled = false;
 			// A hand angle above 150 stops the tool's hit tests in PlayerToolController.Update.
 			this.PlayerHandTransform.localEulerAngles = new Vector3(0f, 0f, 200f);

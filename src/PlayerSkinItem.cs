@@ -45,17 +45,15 @@ public class PlayerSkinItem : MonoBehaviour
 
 	private void Start()
 	{
-		string arg = ColorUtility.ToHtmlStringRGB(this.m_SkinNameColor);
-		string arg2 = ColorUtility.ToHtmlStringRGB(this.m_SkinInfoColor);
+		string nameColor = ColorUtility.ToHtmlStringRGB(this.m_SkinNameColor);
+		string infoColor = ColorUtility.ToHtmlStringRGB(this.m_SkinInfoColor);
 		// {0} and {1} colour the name and the info text. Literal "\n" typed in the inspector
 		// becomes a line break.
-		string text = string.Format("<size=35>皮肤：<color=#{0}>{2}</color></size>" + "\n<color=#{1}>{3}</color>", new object[]
-		{
-			arg,
-			arg2,
+		string text = string.Format("<size=35>皮肤：<color=#{0}>{2}</color></size>" + "\n<color=#{1}>{3}</color>",
+			nameColor,
+			infoColor,
 			this.m_SkinName,
-			this.m_SkinInfo
-		});
+			this.m_SkinInfo);
 		this.m_SkinInfoText.text = text.Replace("\\n", "\n");
 		this.m_SkinImage.sprite = this.m_SkinSprite;
 		this.m_SkinHandImage.sprite = this.m_SkinHandSprite;
@@ -128,8 +126,7 @@ public class PlayerSkinItem : MonoBehaviour
 		PlayerController.Instance.ChangePlayerSkin(this.m_ModelSkinSprite, this.m_HandSkinSprite);
 		// FindObjectsOfType skips inactive objects, so hidden items refresh through OnEnable
 		// instead.
-		PlayerSkinItem[] array = UnityEngine.Object.FindObjectsOfType<PlayerSkinItem>();
-		foreach (PlayerSkinItem playerSkinItem in array)
+		foreach (PlayerSkinItem playerSkinItem in UnityEngine.Object.FindObjectsOfType<PlayerSkinItem>())
 		{
 			playerSkinItem.UpdateSkinButtonText();
 		}

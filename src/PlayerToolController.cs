@@ -36,8 +36,8 @@ public class PlayerToolController : MonoBehaviour
 		// Only the first hit of a swing counts.
 		if (raycastHit2D && this.currentToolRayPoint == Vector3.zero)
 		{
-			bool flag = this.CheckPlayerToolRayPoint(raycastHit2D.transform);
-			if (flag)
+			bool canHold = this.CheckPlayerToolRayPoint(raycastHit2D.transform);
+			if (canHold)
 			{
 				this.currentToolRayPoint = raycastHit2D.point;
 				if (raycastHit2D.transform.tag != "Enemy_LandSlideStone")
@@ -58,7 +58,7 @@ public class PlayerToolController : MonoBehaviour
 			GlobalManager.InstanceParticles(AssetManager.Instance.m_ParticleObjects[0], raycastHit2D.point);
 			GlobalManager.InstanceParticles(AssetManager.Instance.m_ParticleObjects[1], raycastHit2D.point);
 			// A hit that cannot hold drops the tool without jumping.
-			PlayerController.Instance.StopPlayerToolFunction(flag);
+			PlayerController.Instance.StopPlayerToolFunction(canHold);
 		}
 	}
 
@@ -68,8 +68,7 @@ public class PlayerToolController : MonoBehaviour
 	/// </summary>
 	private bool CheckPlayerToolRayPoint(Transform _transform)
 	{
-		string tag = _transform.tag;
-		switch (tag)
+		switch (_transform.tag)
 		{
 		case "Enemy_JewelBlock":
 			_transform.GetComponent<Enemy_JewelBlock>().ShotTheJewel();

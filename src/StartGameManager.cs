@@ -112,23 +112,22 @@ public class StartGameManager : MonoBehaviour
         yield return new WaitForSecondsRealtime(4);
 
         // Both vivo branches pick Ads, so a vivo channel always qualifies for the banner.
-        var sdksta = GameSDKState.None;
+        var channelState = GameSDKState.None;
         if (TJApp.channel == "vivo")
         {
             if (TJCfg.adOpen)
             {
-                sdksta = GameSDKState.Ads;
+                channelState = GameSDKState.Ads;
             }
             else
             {
-                sdksta = GameSDKState.Ads;
+                channelState = GameSDKState.Ads;
             }
         }
 
-        if (GameAddSet.sdkState == GameSDKState.Ads || GameAddSet.sdkState == GameSDKState.PayAndAds || sdksta == GameSDKState.Ads)
+        if (GameAddSet.sdkState == GameSDKState.Ads || GameAddSet.sdkState == GameSDKState.PayAndAds || channelState == GameSDKState.Ads)
         {
-            var adstate = GameAddSet.adsState;
-            switch (adstate)
+            switch (GameAddSet.adsState)
             {
                 case AdsState.All:
                     TJAds.ShowBanner(new TJAds.Param { place = TJAds.Place.home });
