@@ -47,7 +47,7 @@ public class GlobalManager : MonoBehaviour
     /// </summary>
     public static ParticleSystem InstanceParticles(GameObject prefab, Vector3 position)
     {
-        GameObject particleEffect = (GameObject)Instantiate(prefab);
+        GameObject particleEffect = Instantiate(prefab);
         particleEffect.transform.position = position;
         return particleEffect.GetComponent<ParticleSystem>();
     }

@@ -111,7 +111,6 @@ public class LevelManager : MonoBehaviour
 
     void Update()
     {
-        bool _thisMode = true;
         if (m_OperationDown)
         {
             // The step is frame time plus a fixed drag amount, so part of the growth per frame
@@ -132,7 +131,7 @@ public class LevelManager : MonoBehaviour
             {
                 PlayerController.Instance.PlayerToolController.transform.localScale += new Vector3(thisAddValue, thisAddValue, thisAddValue);
             }
-            else if (_currentToolScaleMode == _thisMode)
+            else if (_currentToolScaleMode)
             {
                 PlayerController.Instance.PlayerToolController.transform.localScale -= new Vector3(thisAddValue, thisAddValue, thisAddValue);
             }
@@ -158,7 +157,7 @@ public class LevelManager : MonoBehaviour
         {
             // Lerp with factor Time.deltaTime fades saturation toward 0 gradually, never quite
             // reaching it.
-            m_CameraColorScript.saturation = Mathf.Lerp(m_CameraColorScript.saturation, 0, 1 * Time.deltaTime);
+            m_CameraColorScript.saturation = Mathf.Lerp(m_CameraColorScript.saturation, 0, Time.deltaTime);
         }
     }
 
